@@ -12,6 +12,11 @@ namespace WeltaVik.Data.Remote
 		{
 			get
 			{
+				var apiUrl = System.Environment.GetEnvironmentVariable("WELTAVIK_API_URL");
+				if (!string.IsNullOrEmpty(apiUrl))
+				{
+					return apiUrl;
+				}
 				return "https://api.vaultservice.example/v1";
 			}
 		}

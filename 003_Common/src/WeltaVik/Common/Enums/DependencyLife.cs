@@ -1,0 +1,9 @@
+namespace WeltaVik.Common.Enums
+{
+    public enum DependencyLife
+    {
+        Singleton,
+        Transient,
+        Scoped
+    }
+}

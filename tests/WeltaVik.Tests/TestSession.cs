@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using WeltaVik.Common.Helpers;
+
+namespace WeltaVik.Tests
+{
+    /// <summary>
+    /// Points the local store at a new temporary folder (never the user's own) and sets the key.
+    /// </summary>
+    internal static class TestSession
+    {
+        public static void UseTemporaryDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "weltavik-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            // The local application data folder follows XDG_DATA_HOME on Linux.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+        }
+
+        public static void SetKey(string userId, string password)
+        {
+            Constants.SetUserId(userId);
+            Constants.SetSecretKey(password);
+            Constants.SetSalt();
+            Constants.SetIVKey();
+            Constants.SetPBKDF2();
+        }
+    }
+}

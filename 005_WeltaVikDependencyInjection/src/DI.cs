@@ -105,7 +105,7 @@ namespace WeltaVik.DependencyInjection
                 .AddSingleton<IProductPackageViewModel, ProductPackageViewModel>()
                 .AddSingleton<IChangePasswordViewModel, ChangePasswordViewModel>()
                 .AddTransient<IDialogViewModel, DialogViewModel>()
-                .AddTransient<ISearchableListViewModel, SearchableListViewModel>()
+                .AddSingleton<ISearchableListViewModel, SearchableListViewModel>()
                 .AddTransient<ICountriesViewModel, CountriesViewModel>()
                 .AddTransient<ICountriesCodeViewModel, CountriesCodeViewModel>()
                 .AddSingleton<IAddSSHKeyViewModel, AddSSHKeyViewModel>()

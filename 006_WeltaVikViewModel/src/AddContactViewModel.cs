@@ -393,6 +393,13 @@ namespace WeltaVik.ViewModel
                 return new RelayCommand<string>((textfield) => FaxCodePopup = true);
             }
         }
+        /// <summary>
+        /// Phone and fax numbers take digits only; an empty value clears them.
+        /// </summary>
+        private static bool OnlyDigits(string value)
+        {
+            return value == null || value.All(char.IsAsciiDigit);
+        }
         public void AssignValuesFromSplit(string value,
         Action<string> firstPropertySetter,
         Action<string> secondPropertySetter,

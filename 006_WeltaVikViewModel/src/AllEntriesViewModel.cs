@@ -127,7 +127,7 @@ namespace WeltaVik.ViewModel
         {
             try
             {
-                ItemTableList = new ObservableCollection<ItemTable>(SQLiteDatabaseHelper.GetAllDecendingItems());
+                ItemTableList = new ObservableCollection<ItemTable>(SQLiteDatabaseHelper.GetAllDecendingItems().Where(IsInList));
 
                 if (ItemTableList.Count == 0)
                 {
@@ -141,6 +141,15 @@ namespace WeltaVik.ViewModel
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// Whether the list shows this item; All Entries shows every item, and the lists built on
+        /// this one choose theirs.
+        /// </summary>
+        protected virtual bool IsInList(ItemTable item)
+        {
+            return true;
         }
 
         /// <summary>

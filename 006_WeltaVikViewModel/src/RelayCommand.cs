@@ -3,29 +3,13 @@ using System.Windows.Input;
 
 namespace WeltaVik.ViewModel
 {
-    public class RelayCommand : ICommand
+    /// <summary>
+    /// A command that ignores its parameter.
+    /// </summary>
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action action;
-
-        public RelayCommand(Action action)
+        public RelayCommand(Action action) : base(parameter => action())
         {
-            this.action = action;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            action();
         }
     }
 

@@ -78,10 +78,7 @@ namespace WeltaVik.ViewModel
                 // for which lengths move it.
                 ChangePowerColor(value);
 
-                if (value != 50)
-                {
-                    FinalPassword = GeneratePassword();
-                }
+                FinalPassword = GeneratePassword();
 
             }
         }

@@ -5,7 +5,6 @@
  * the search box empties it.
  */
 using WeltaVik.Common.Helpers;
-using WeltaVik.Common.Extensions;
 using WeltaVik.Common.Interfaces.IViews;
 using System;
 using System.Threading.Tasks;

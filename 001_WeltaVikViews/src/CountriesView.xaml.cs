@@ -5,7 +5,6 @@
  * search text is cleared whenever the box loses focus.
  */
 using WeltaVik.Common.Helpers;
-using WeltaVik.Common.Extensions;
 using WeltaVik.Common.Interfaces.IViews;
 using System;
 using System.Threading.Tasks;

@@ -4,7 +4,6 @@
  * starts a background delay that calls Close on the UI thread.
  */
 using WeltaVik.Common.Helpers;
-using WeltaVik.Common.Extensions;
 using WeltaVik.Common.Interfaces.IViews;
 using System;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@
  * A user control with a single search text box whose LostFocus event goes to the handler here;
  * otherwise the code-behind only loads the layout.
  */
-using WeltaVik.Common.Extensions;
 using WeltaVik.Common.Interfaces.IViews;
 using System.Windows;
 using System.Windows.Controls;

@@ -2,9 +2,7 @@
  * Code-behind that only loads a layout of two stacked scroll viewers and serves as the
  * IProductPackageView implementation.
  */
-using WeltaVik.Common.Extensions;
 using WeltaVik.Common.Interfaces.IViews;
-using WeltaVik.Common.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -102,6 +102,19 @@ namespace WeltaVik.Tests
         }
 
         [Fact]
+        public void ARefreshReplacesTheStoredProduct()
+        {
+            SQLiteDatabaseHelper.CreateTables();
+            SQLiteDatabaseHelper.InsertProductInfo(LoginAnswer());
+            var refreshed = LoginAnswer();
+            refreshed.Data.Product = new ProductInfo { productName = "Premium", identifier = "com.weltavik.premium" };
+
+            SQLiteDatabaseHelper.InsertProductInfo(refreshed);
+
+            Assert.Equal("com.weltavik.premium", SQLiteDatabaseHelper.GetProductInfo().identifier);
+        }
+
+        [Fact]
         public void GivesADecryptedCopyOfAllItems()
         {
             SQLiteDatabaseHelper.CreateTables();

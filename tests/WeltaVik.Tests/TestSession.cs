@@ -13,9 +13,13 @@ namespace WeltaVik.Tests
         {
             var folder = Path.Combine(Path.GetTempPath(), "weltavik-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            // The local application data folder follows XDG_DATA_HOME on Linux.
+            // The local application data folder follows XDG_DATA_HOME on Linux; where it does
+            // not, the tests stop here rather than touch the user's own data.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
-            Environment.SetEnvironmentVariable("LOCALAPPDATA", folder);
+            if (Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) != folder)
+            {
+                throw new InvalidOperationException("The local store cannot be pointed at a temporary folder here.");
+            }
         }
 
         public static void SetKey(string userId, string password)

@@ -1,6 +1,7 @@
 namespace WeltaVik.ViewModel
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using WeltaVik.Common.Helpers;
     using WeltaVik.Common.Interfaces.IViewModels;
@@ -13,31 +14,39 @@ namespace WeltaVik.ViewModel
     /// </summary>
     public class SearchableListViewModel : AllEntriesViewModel, ISearchableListViewModel
     {
-        private string searchText;
+        private HashSet<string> foundKeys = new HashSet<string>();
 
         public SearchableListViewModel(ISearchableListView view)
             : base(view)
         {
         }
 
+        /// <summary>
+        /// The title is the item's field "&lt;vault&gt;_title", decrypted; all titles are read in
+        /// one pass over the store.
+        /// </summary>
         public void FillSearchVaultList(string searchText)
         {
-            this.searchText = searchText;
+            try
+            {
+                foundKeys = string.IsNullOrEmpty(searchText)
+                    ? new HashSet<string>()
+                    : SQLiteDatabaseHelper.GetDecryptedAllItems()
+                        .Where(item => item.fields.Any(field => field.key == item.vault + "_title" && field.value.Contains(searchText, StringComparison.OrdinalIgnoreCase)))
+                        .Select(item => item.key)
+                        .ToHashSet();
+            }
+            catch (Exception)
+            {
+                foundKeys = new HashSet<string>();
+            }
+
             _ = FillVaultList();
         }
 
-        /// <summary>
-        /// The title is the item's field "&lt;vault&gt;_title", decrypted.
-        /// </summary>
         protected override bool IsInList(ItemTable item)
         {
-            if (string.IsNullOrEmpty(searchText))
-            {
-                return false;
-            }
-
-            var title = SQLiteDatabaseHelper.GetItemFields(item.ItemKey).FirstOrDefault(field => field.FieldKey == item.Vault + "_title");
-            return EncDec.Decrypt(title?.FieldValue).Contains(searchText, StringComparison.OrdinalIgnoreCase);
+            return foundKeys.Contains(item.ItemKey);
         }
     }
 }

@@ -418,10 +418,9 @@ namespace WeltaVik.ViewModel
                             }
                             this.ChangeActiveChild<IChangePasswordViewModel>();
                             break;
-                    // Unlike the cases around it, this leaves PreviousPage unchanged, so TakeBack
-                    // from here returns to whichever page set it last.
                     case HomeChildren.GeneratePassword:
                             this.SearchPreviousPage = HomeChildren.GeneratePassword;
+                            PreviousPage = currentPage;
                             CurrentPage = HomeChildren.GeneratePassword;
                             if (PreviousPage == "SearchList")
                             {

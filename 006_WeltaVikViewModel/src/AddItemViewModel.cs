@@ -29,6 +29,7 @@ namespace WeltaVik.ViewModel
                     }
                     else
                     {
+                        IoC.Get<IHomeViewModel>().EditOrAdd = "Add";
                         switch (type)
                         {
                             case ScreenChildren.AddPassword:

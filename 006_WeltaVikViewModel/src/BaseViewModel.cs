@@ -57,11 +57,6 @@ namespace WeltaVik.ViewModel
             IoC.Get<IMainViewModel>().IsLoading = false;
         }
 
-        public void ShowBlackLoader()
-        {
-            IoC.Get<IMainViewModel>().IsBlackLoading = true;
-        }
-
         public void HideBlackLoader()
         {
             IoC.Get<IMainViewModel>().IsBlackLoading = false;

@@ -1,8 +1,10 @@
 /*
  * A user control with one password box for entering the master password; the PasswordChanged event
- * goes to the handler here, and ClearPassword is exposed through IEnterMasterPasswordView.
+ * goes to the handler here, which hands the password to the view model, and ClearPassword is
+ * exposed through IEnterMasterPasswordView.
  */
 using WeltaVik.Common.Interfaces.IViews;
+using WeltaVik.Common.Interfaces.IViewModels;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -20,6 +22,7 @@ namespace WeltaVik.Views
 
         private void PasswordChanged(object sender, RoutedEventArgs e)
         {
+            (this.Context as IEnterMasterPasswordViewModel).Password = (sender as PasswordBox).Password;
         }
 
         public void ClearPassword()

@@ -1,3 +1,4 @@
+using WeltaVik.Common.Helpers;
 using WeltaVik.Common.Interfaces.IViewModels;
 using WeltaVik.Common.Interfaces.IViews;
 using System.Windows.Input;
@@ -11,9 +12,14 @@ namespace WeltaVik.ViewModel
 
         }
 
+        public string Password { get; set; }
+
         public ICommand Authenticate => new RelayCommand(() =>
         {
-            ChangeMainChild<IHomeViewModel>();
+            if (EncDec.ComputeSha256Hash(Password) == Constants.UserPass)
+                ChangeMainChild<IHomeViewModel>();
+            else
+                ShowErrorMessage("Failed", "Master password is not correct");
         });
     }
 }

@@ -145,6 +145,7 @@ namespace WeltaVik.Common.Interfaces.IViewModels
 
     public interface IEnterMasterPasswordViewModel
     {
+        string Password { get; set; }
     }
 
     public interface IAddItemViewModel

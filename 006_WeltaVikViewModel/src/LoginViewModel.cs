@@ -134,7 +134,11 @@ namespace WeltaVik.ViewModel
                 }
                 catch (Exception)
                 {
+                    // A session that could not be stored whole is not kept.
+                    SQLiteDatabaseHelper.DeleteDatabase();
+                    ShowErrorMessage("Login Failed", "Something went wrong. Please try again later.");
                     HideLoader();
+                    return;
                 }
                 Settings.Default.Fact = Password;
                 Settings.Default.Save();

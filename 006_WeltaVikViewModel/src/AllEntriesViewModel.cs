@@ -300,6 +300,9 @@ namespace WeltaVik.ViewModel
             }
             catch (Exception)
             {
+                ShowErrorMessage("Failed", "Something went wrong. Please try again later.");
+
+                HideLoader();
             }
         }
 
@@ -395,6 +398,8 @@ namespace WeltaVik.ViewModel
             }
             catch
             {
+                ShowErrorMessage("Failed", "Something went wrong. Please try again later.");
+
                 HideLoader();
             }
         }

@@ -239,7 +239,7 @@ namespace WeltaVik.ViewModel
                 { "passports_title", value => Title = value },
                 { "passports_type", value => Type = value },
                 { "passports_name", value => Name = value },
-                { "passports_country", value => Country = Countries.FirstOrDefault(c => c.Iso.Equals(value, StringComparison.OrdinalIgnoreCase))?.Name},
+                { "passports_country", value => Country = CountryCodeList.GetCountries().FirstOrDefault(c => c.Iso.Equals(value, StringComparison.OrdinalIgnoreCase))?.Name},
                 { "passports_number", value => Number = value },
                 { "passports_gender", value => Sex = value },
                 { "passports_nationality", value => Nationality = value },
@@ -285,7 +285,7 @@ namespace WeltaVik.ViewModel
 
                         new NewItem { key = "passports_name", value = EncDec.Encrypt(Name)},
 
-                        new NewItem { key = "passports_country", value = EncDec.Encrypt(Countries.FirstOrDefault(c => c.Name.Equals(Country, StringComparison.OrdinalIgnoreCase))?.Iso.ToLower() ?? "")},
+                        new NewItem { key = "passports_country", value = EncDec.Encrypt(CountryCodeList.GetCountries().FirstOrDefault(c => c.Name.Equals(Country, StringComparison.OrdinalIgnoreCase))?.Iso.ToLower() ?? "")},
 
                         new NewItem { key = "passports_number", value = EncDec.Encrypt(Number)},
 
@@ -355,7 +355,7 @@ namespace WeltaVik.ViewModel
 
                         new NewItem { key = "passports_name", value = EncDec.Encrypt(Name)},
 
-                        new NewItem { key = "passports_country", value = EncDec.Encrypt(Countries.FirstOrDefault(c => c.Name.Equals(Country, StringComparison.OrdinalIgnoreCase))?.Iso.ToLower() ?? "")},
+                        new NewItem { key = "passports_country", value = EncDec.Encrypt(CountryCodeList.GetCountries().FirstOrDefault(c => c.Name.Equals(Country, StringComparison.OrdinalIgnoreCase))?.Iso.ToLower() ?? "")},
 
                         new NewItem { key = "passports_number", value = EncDec.Encrypt(Number)},
 

@@ -147,6 +147,10 @@ namespace WeltaVik.ViewModel
                     var DecryptedItems = DecEncAllItems(result.Data.Token);
                     await UpdateBulkItems(DecryptedItems);
 
+                    // Update settings with the new password, now that the items are under its key
+                    Settings.Default.Fact = NewPassword;
+                    Settings.Default.Save();
+
                     // User info
                     SQLiteDatabaseHelper.DeleteAllUserInfo();
                     SQLiteDatabaseHelper.InsertUserInfo(result, EncDec.ComputeSha256Hash(NewPassword));                  
@@ -159,7 +163,13 @@ namespace WeltaVik.ViewModel
                 }
                 catch (Exception e)
                 {
+                    // Until the items are stored under the new key, the old password is kept
+                    if (Settings.Default.Fact != NewPassword)
+                    {
+                        await RestorePassword();
+                    }
                     HideLoader();
+                    ShowErrorMessage("Failed", e.Message);
                 }
             }
             else
@@ -197,12 +207,8 @@ namespace WeltaVik.ViewModel
         {
             List<Items> OldItemList = SQLiteDatabaseHelper.GetDecryptedAllItems();
 
-            // Update settings with the new password
-            Settings.Default.Fact = NewPassword;
-            Settings.Default.Save();
-
             // Generate and update the new key
-            Constants.PassFact = Settings.Default.Fact;
+            Constants.PassFact = NewPassword;
             Constants.SetSecretKey(Constants.PassFact);
             Constants.SetPBKDF2();
 
@@ -235,6 +241,28 @@ namespace WeltaVik.ViewModel
         public async Task UpdateBulkItems(List<BulkItems> newEncryptedItemList)
         {
             var AllItems = await IoC.Get<IVaultCRUD>().UpdateBulkItems(Constants.UserToken, newEncryptedItemList);
+            if (AllItems?.Status != true)
+            {
+                throw new Exception(AllItems?.Message ?? "Something went wrong. Please try again later.");
+            }
+        }
+
+        /// <summary>
+        /// The items on the service are still under the old key: the old password is set there
+        /// again, and the key and the session here follow it.
+        /// </summary>
+        private async Task RestorePassword()
+        {
+            var restored = await IoC.Get<IVaultFetchers>().ChangePassword(Constants.UserToken, EncDec.ComputeSha256Hash(NewPassword), EncDec.ComputeSha256Hash(CurrentPassword), EncDec.ComputeSha256Hash(CurrentPassword));
+            Constants.PassFact = Settings.Default.Fact;
+            Constants.SetSecretKey(Constants.PassFact);
+            Constants.SetPBKDF2();
+            if (restored?.Status == true)
+            {
+                Constants.UserToken = restored.Data.Token;
+                SQLiteDatabaseHelper.DeleteAllUserInfo();
+                SQLiteDatabaseHelper.InsertUserInfo(restored, Constants.UserPass);
+            }
         }
 
         public void ClearFields()

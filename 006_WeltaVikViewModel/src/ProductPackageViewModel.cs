@@ -122,12 +122,13 @@ namespace WeltaVik.ViewModel
         public virtual ICommand OpenSubscribeLink
         {
           
-            // Only the first selected package is used; if none is selected, nothing is launched.
+            // Only the first selected package is used; if none is selected, or none was loaded,
+            // nothing is launched.
             // The token and the plan id are passed to EncryptforLink with the same second
             // argument.
             get => new RelayCommand(() =>
             {
-                foreach(ProductPackages product in Products)
+                foreach(ProductPackages product in Products ?? new ObservableCollection<ProductPackages>())
                 {
 
                 if (product.IsSelected)

@@ -4,7 +4,7 @@
  * loads the vault list for that category. TakeBack reads those fields to return to where the user
  * came from. The SearchText setter ties them to search: it switches to the search list on the
  * first typed character, refreshes results on every non-empty value and calls TakeBack when the
- * box is cleared. The add forms and the search list never touch SearchPreviousPage, so it keeps
+ * box is cleared on the search list. The add forms and the search list never touch SearchPreviousPage, so it keeps
  * the last top-level page to return to after a search.
  */
 using WeltaVik.Common.Helpers;
@@ -223,9 +223,10 @@ namespace WeltaVik.ViewModel
                     }
                     CallSearchVaultList(value);
                 }
-                else
+                else if (CurrentPage == HomeChildren.SearchList)
                 {
-                    // Null or empty text goes back through TakeBack instead of searching.
+                    // Null or empty text on the search list goes back through TakeBack instead of
+                    // searching; elsewhere, as when ChangeChild leaves the search, it only clears.
                     TakeBack(value);
                 }
 
@@ -311,7 +312,7 @@ namespace WeltaVik.ViewModel
 
         /// <summary>
         /// A new command is built on each read. Any exception inside the switch is caught and
-        /// discarded, so a failing switch keeps whatever state was already assigned. An unknown or
+        /// shown, and a failing switch keeps whatever state was already assigned. An unknown or
         /// null key matches no case and does nothing.
         /// </summary>
         public ICommand ChangeChild
@@ -326,11 +327,11 @@ namespace WeltaVik.ViewModel
                          
                             this.SearchPreviousPage = HomeChildren.AllEntries;
                             CurrentPage = HomeChildren.AllEntries;
-                            PreviousPage = currentPage;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = currentPage;
                             // The entry list is refilled before its view is shown.
                             IoC.Get<IAllEntriesViewModel>().FillVaultList();
                         this.ChangeActiveChild<IAllEntriesViewModel>();
@@ -338,11 +339,11 @@ namespace WeltaVik.ViewModel
                     case HomeChildren.AddItems:
                             this.SearchPreviousPage = HomeChildren.AddItems;
                             CurrentPage = HomeChildren.AddItems;
-                            PreviousPage = currentPage;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = currentPage;
                             this.ChangeActiveChild<IAddItemViewModel>();
                             break;
                     // Add forms change only CurrentPage. PreviousPage stays as the page that
@@ -387,45 +388,50 @@ namespace WeltaVik.ViewModel
                     // PreviousPage is copied from currentPage before CurrentPage is overwritten,
                     // so it holds the page being left. Example: opened from the Passwords list,
                     // PreviousPage becomes "passwords", and TakeBack's final branch reopens that
-                    // list.
+                    // list. Left from the search list, it becomes the page the search started
+                    // from, which SearchPreviousPage holds until this page takes it over.
                     case HomeChildren.AccountSettings:
-                            this.SearchPreviousPage = HomeChildren.AccountSettings;
                             PreviousPage = currentPage;
                             CurrentPage = HomeChildren.AccountSettings;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
+                                PreviousPage = this.SearchPreviousPage;
                             }
+                            this.SearchPreviousPage = HomeChildren.AccountSettings;
                             this.ChangeActiveChild<IAccountSettingViewModel>();
                         break;
                     case HomeChildren.ProductPackage:
-                            this.SearchPreviousPage = HomeChildren.ProductPackage;
                             PreviousPage = currentPage;
                             CurrentPage = HomeChildren.ProductPackage;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
+                                PreviousPage = this.SearchPreviousPage;
                             }
+                            this.SearchPreviousPage = HomeChildren.ProductPackage;
                             this.ChangeActiveChild<IProductPackageViewModel>();
                         break;
                     case HomeChildren.ChangePassword:
-                            this.SearchPreviousPage = HomeChildren.ChangePassword;
                             PreviousPage = currentPage;
                             CurrentPage = HomeChildren.ChangePassword;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
+                                PreviousPage = this.SearchPreviousPage;
                             }
+                            this.SearchPreviousPage = HomeChildren.ChangePassword;
                             this.ChangeActiveChild<IChangePasswordViewModel>();
                             break;
                     case HomeChildren.GeneratePassword:
-                            this.SearchPreviousPage = HomeChildren.GeneratePassword;
                             PreviousPage = currentPage;
                             CurrentPage = HomeChildren.GeneratePassword;
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
+                                PreviousPage = this.SearchPreviousPage;
                             }
+                            this.SearchPreviousPage = HomeChildren.GeneratePassword;
                             this.ChangeActiveChild<IGeneratePasswordViewModel>();
                             break;
                     // SearchPreviousPage is kept, so clearing the search can return to the page
@@ -440,87 +446,87 @@ namespace WeltaVik.ViewModel
                     case HomeChildren.Password:
                             this.SearchPreviousPage = HomeChildren.Password;
                             CurrentPage = HomeChildren.Password;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.Password);
                         break;
                     case HomeChildren.BankAccount:
                             this.SearchPreviousPage = HomeChildren.BankAccount;
                             CurrentPage = HomeChildren.BankAccount;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.BankAccount);
                         break;
                     case HomeChildren.Notes:
                             this.SearchPreviousPage = HomeChildren.Notes;
                             CurrentPage = HomeChildren.Notes;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.Notes);
                             break;
                     case HomeChildren.Contact:
                             this.SearchPreviousPage = HomeChildren.Contact;
                             CurrentPage = HomeChildren.Contact;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.Contact);
                         break;
                     case HomeChildren.PaymentCard:
                             this.SearchPreviousPage = HomeChildren.PaymentCard;
                             CurrentPage = HomeChildren.PaymentCard;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.PaymentCard);
                         break;
                     case HomeChildren.WiFi:
                             this.SearchPreviousPage = HomeChildren.WiFi;
                             CurrentPage = HomeChildren.WiFi;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.WiFi);
                         break;
                     case HomeChildren.DriverLicense:
                             this.SearchPreviousPage = HomeChildren.DriverLicense;
                             CurrentPage = HomeChildren.DriverLicense;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.DriverLicense);
                             break;
                     case HomeChildren.Passport:
                             this.SearchPreviousPage = HomeChildren.Passport;
                             CurrentPage = HomeChildren.Passport;
-                            PreviousPage = "VaultList";
                             if (PreviousPage == "SearchList")
                             {
                                 SearchText = "";
                             }
+                            PreviousPage = "VaultList";
                             CallVaultList(HomeChildren.Passport);
                         break;
                 }
                 }catch(Exception)
                 {
-
+                    ShowErrorMessage("Failed", "Something went wrong. Please try again later.");
                 }
             });
         }

@@ -55,7 +55,7 @@ namespace WeltaVik.Common.Models
             new Country("Denmark", "dk", "GMT+01:00"),
             new Country("Djibouti", "dj", "GMT+03:00"),
             new Country("Dominica", "dm", "GMT-04:00"),
-            new Country("Dominican Republic", "dor", "GMT-04:00"),
+            new Country("Dominican Republic", "do", "GMT-04:00"),
             new Country("Ecuador", "ec", "GMT-05:00"),
             new Country("Egypt", "eg", "GMT+02:00"),
             new Country("El Salvador", "sv", "GMT-06:00"),

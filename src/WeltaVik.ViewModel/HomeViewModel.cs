@@ -212,12 +212,12 @@ namespace WeltaVik.ViewModel
                 {
                     // Only a one-character value switches page, so text that arrives longer than
                     // one character at once refreshes results without switching.
-                    if (Convert.ToInt32(value.Length) == 1)
+                    if (value.Length == 1)
                     {
                         PreviousPage = "SearchList";
                         ChangeChild.Execute("SearchList");
                     }
-                    else if (Convert.ToInt32(value.Length) < 1)
+                    else if (value.Length < 1)
                     {
                         TakeBack(value);
                     }

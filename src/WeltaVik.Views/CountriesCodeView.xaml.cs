@@ -24,9 +24,9 @@ namespace WeltaVik.Views
         }
         public void SetOwner(IView view)
         {
-            // The double cast gives null when the view is not a BaseWindow, and the window is then
-            // left without an owner.
-            Owner = ((view as BaseWindow) as Window);
+            // A view that is not a BaseWindow gives null, and the window is then left without an
+            // owner.
+            Owner = view as BaseWindow;
         }
 
         public bool? ShowDialog(bool selfClose = false)

@@ -24,9 +24,9 @@ namespace WeltaVik.Views
         }
         public void SetOwner(IView view)
         {
-            // If the view is not a BaseWindow, both casts yield null and the window is left
+            // If the view is not a BaseWindow, the cast yields null and the window is left
             // without an owner.
-            Owner = ((view as BaseWindow) as Window);
+            Owner = view as BaseWindow;
         }
 
         public bool? ShowDialog(bool selfClose = false)

@@ -23,7 +23,7 @@ namespace WeltaVik.Views
         }
         public void SetOwner(IView view)
         {
-            Owner = ((view as BaseWindow) as Window);
+            Owner = view as BaseWindow;
         }
 
         public bool? ShowDialog(bool selfClose = false)

@@ -20,7 +20,7 @@ namespace WeltaVik.Views
         public bool ShowYesNoMessage(string message, string title)
         {
             // Only a Yes answer returns true; every other result returns false.
-            return MessageBox.Show(message, title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes? true:false;
+            return MessageBox.Show(message, title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
         }
 
         public void ShowErrorMessage(string message, string title)

@@ -42,9 +42,7 @@ namespace WeltaVik.BLL
             // turned into a ResponseRoot here, so callers see errors as data, not as exceptions.
             try
             {
-                var postData = await this.RemoteVaultItem.AddItem(token, vault, itemLists);
-
-                return postData;
+                return await this.RemoteVaultItem.AddItem(token, vault, itemLists);
             }
             catch (Exception ex)
             {
@@ -85,9 +83,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var editedData = await this.RemoteVaultItem.EditItem(token, itemKey, updatedItem);
-
-                return editedData;
+                return await this.RemoteVaultItem.EditItem(token, itemKey, updatedItem);
             }
             catch (Exception ex)
             {
@@ -125,9 +121,7 @@ namespace WeltaVik.BLL
             {
                 // The whole list goes to the remote client in one call. Any exception fails the
                 // batch as a single error response, with no result for each item.
-                var editedData = await this.RemoteVaultItem.UpdateBulkItems(token, encryptedItems);
-
-                return editedData;
+                return await this.RemoteVaultItem.UpdateBulkItems(token, encryptedItems);
             }
             catch (Exception ex)
             {
@@ -162,9 +156,7 @@ namespace WeltaVik.BLL
             try
             {
                 // Only the item key is sent; the vault is not part of the request.
-                var deleteData = await this.RemoteVaultItem.DeleteItem(token, itemKey);
-
-                return deleteData;
+                return await this.RemoteVaultItem.DeleteItem(token, itemKey);
             }
             catch (Exception ex)
             {
@@ -197,9 +189,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var getData = await this.RemoteVaultItem.GetVaults(token, vault);
-
-                return getData;
+                return await this.RemoteVaultItem.GetVaults(token, vault);
             }
             catch (Exception ex)
             {
@@ -234,9 +224,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var getData = await this.RemoteVaultItem.GetUserAndVaults(token);
-
-                return getData;
+                return await this.RemoteVaultItem.GetUserAndVaults(token);
             }
             catch (Exception ex)
             {
@@ -269,9 +257,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var productData = await this.RemoteVaultItem.GetProductsPackage(token);
-
-                return productData;
+                return await this.RemoteVaultItem.GetProductsPackage(token);
             }
             catch (Exception ex)
             {

@@ -40,9 +40,7 @@ namespace WeltaVik.BLL
             // were rejected, not that a session expired.
             try
             {
-                var userAndVaults = await this.RemoteVaults.AuthenticateAndGetVaults(email, password);
-
-                return userAndVaults;
+                return await this.RemoteVaults.AuthenticateAndGetVaults(email, password);
             }
             catch (Exception ex)
             {
@@ -79,9 +77,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var signUp = await this.RemoteVaults.SignUp(email, password);
-
-                return signUp;
+                return await this.RemoteVaults.SignUp(email, password);
             }
             catch (Exception ex)
             {
@@ -115,9 +111,7 @@ namespace WeltaVik.BLL
         {
             try
             {
-                var forgotPwd = await this.RemoteVaults.ForgotPassword(email);
-
-                return forgotPwd;
+                return await this.RemoteVaults.ForgotPassword(email);
             }
             catch (Exception ex)
             {
@@ -153,9 +147,7 @@ namespace WeltaVik.BLL
             {
                 // The master password is passed along with the token; this method makes no local
                 // check of either value.
-                var deleteAc = await this.RemoteVaults.DeleteAccount(masterPassword, token);
-
-                return deleteAc;
+                return await this.RemoteVaults.DeleteAccount(masterPassword, token);
             }
             catch (Exception ex)
             {
@@ -191,9 +183,7 @@ namespace WeltaVik.BLL
             {
                 // A failed logout comes back as a response, not an exception, so callers must read
                 // Status or Message to know whether the remote session ended.
-                var logoutData = await this.RemoteVaults.Logout(token);
-
-                return logoutData;
+                return await this.RemoteVaults.Logout(token);
             }
             catch (Exception ex)
             {
@@ -230,9 +220,7 @@ namespace WeltaVik.BLL
             {
                 // All three password values are passed on unchecked; any check that the new and
                 // confirm values match is left to the remote call.
-                var masterPwd = await this.RemoteVaults.ChangePassword(token, currentPassword, newPassword, confirmPassword);
-
-                return masterPwd;
+                return await this.RemoteVaults.ChangePassword(token, currentPassword, newPassword, confirmPassword);
             }
             catch (Exception ex)
             {

@@ -36,8 +36,7 @@ namespace WeltaVik.Data.Remote
 			var client = new HttpClient();
 			var response = await client.GetAsync(url);
 			var json = await response?.Content?.ReadAsStringAsync();
-			var x = json.FromJson<T>();
-			return x;
+			return json.FromJson<T>();
 		}
 
 		private HttpClient GetClient(string token, Dictionary<string, object> headers = null, int timeoutInSeconds = 300)

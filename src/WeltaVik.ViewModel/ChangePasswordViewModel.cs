@@ -144,8 +144,8 @@ namespace WeltaVik.ViewModel
                 {
                     // All Items
                     Constants.UserToken = result.Data.Token;
-                    var DecryptedItems = DecEncAllItems(result.Data.Token);
-                    await UpdateBulkItems(DecryptedItems);
+                    var encryptedItems = DecEncAllItems(result.Data.Token);
+                    await UpdateBulkItems(encryptedItems);
 
                     // Update settings with the new password, now that the items are under its key
                     Settings.Default.Fact = NewPassword;
@@ -240,10 +240,10 @@ namespace WeltaVik.ViewModel
 
         public async Task UpdateBulkItems(List<BulkItems> newEncryptedItemList)
         {
-            var AllItems = await IoC.Get<IVaultCRUD>().UpdateBulkItems(Constants.UserToken, newEncryptedItemList);
-            if (AllItems?.Status != true)
+            var response = await IoC.Get<IVaultCRUD>().UpdateBulkItems(Constants.UserToken, newEncryptedItemList);
+            if (response?.Status != true)
             {
-                throw new Exception(AllItems?.Message ?? "Something went wrong. Please try again later.");
+                throw new Exception(response?.Message ?? "Something went wrong. Please try again later.");
             }
         }
 

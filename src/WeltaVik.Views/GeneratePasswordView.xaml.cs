@@ -1,6 +1,6 @@
 /*
- * A user control that holds a slider and a text block; the slider's ValueChanged event goes to the
- * handler here, which receives the old and new values as doubles.
+ * A user control that holds the password length slider and a text block; the slider's
+ * ValueChanged event goes to the handler here, which receives the old and new values as doubles.
  */
 using WeltaVik.Common.Interfaces.IViews;
 using System.Windows.Controls;
@@ -16,7 +16,7 @@ namespace WeltaVik.Views
         {
             InitializeComponent();
         }
-        private void VolumeSlider_ValueChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
+        private void LengthSlider_ValueChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
         {
         }
 

@@ -2,6 +2,7 @@ using WeltaVik.Common.Helpers;
 using WeltaVik.Common.Interfaces.IViewModels;
 using WeltaVik.Common.Interfaces.IViews;
 using WeltaVik.Common.Observables;
+using WeltaVik.ViewModel.Properties;
 using System.Windows;
 
 namespace WeltaVik.ViewModel
@@ -87,6 +88,28 @@ namespace WeltaVik.ViewModel
             Constants.UserToken = null;
             HideLoader();
             ChangeMainChild<ILoginViewModel>();
+        }
+
+        /// <summary>
+        /// Starts the session of the stored user: the token, the key from the saved password, and
+        /// the account shown in the settings.
+        /// </summary>
+        protected void StartSession()
+        {
+            var userInfo = SQLiteDatabaseHelper.GetUserInfo();
+            Constants.PassFact = Settings.Default.Fact;
+            Constants.UserToken = userInfo.Token;
+            Constants.UserEmail = userInfo.UserEmail;
+            Constants.UserPass = userInfo.MasterPass;
+            Constants.ProductName = SQLiteDatabaseHelper.GetProductInfo().productName;
+            Constants.SetUserId(userInfo.UserId.ToString());
+            Constants.SetSecretKey(Constants.PassFact);
+            Constants.SetSalt();
+            Constants.SetIVKey();
+            Constants.SetPBKDF2();
+            IoC.Get<IAccountSettingViewModel>().UserEmail = Constants.UserEmail;
+            IoC.Get<IAccountSettingViewModel>().ProductName = Constants.ProductName;
+            IoC.Get<IAccountSettingViewModel>().FirstLetter = Constants.UserEmail.Trim()[0].ToString().ToUpper();
         }
 
         public void ExitApp()

@@ -142,21 +142,9 @@ namespace WeltaVik.ViewModel
                 }
                 Settings.Default.Fact = Password;
                 Settings.Default.Save();
-                Constants.PassFact = Settings.Default.Fact;
-                Constants.UserToken = response.Data.Token;
-                Constants.UserEmail = SQLiteDatabaseHelper.GetUserInfo().UserEmail;
-                Constants.UserPass = SQLiteDatabaseHelper.GetUserInfo().MasterPass;
-                Constants.ProductName = SQLiteDatabaseHelper.GetProductInfo().productName;
-                Constants.SetUserId(response.Data.UserInfo.Id.ToString());
-                Constants.SetSecretKey(Constants.PassFact);
-                Constants.SetSalt();
-                Constants.SetIVKey();
-                Constants.SetPBKDF2();
                 Email = "";
                 Password = "";
-                IoC.Get<IAccountSettingViewModel>().UserEmail = Constants.UserEmail;
-                IoC.Get<IAccountSettingViewModel>().ProductName = Constants.ProductName;
-                IoC.Get<IAccountSettingViewModel>().FirstLetter = Constants.UserEmail.Trim()[0].ToString().ToUpper();
+                StartSession();
                 HideLoader();
                 ChangeMainChild<IHomeViewModel>();
             }

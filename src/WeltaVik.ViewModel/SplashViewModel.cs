@@ -3,13 +3,12 @@ using System.Windows;
 using WeltaVik.Common.Helpers;
 using WeltaVik.Common.Interfaces.IViewModels;
 using WeltaVik.Common.Interfaces.IViews;
-using WeltaVik.ViewModel.Properties;
 
 namespace WeltaVik.ViewModel
 {
     /// <summary>
-    /// Shown at start when the local database exists: restores the saved session the way
-    /// LoginViewModel finishes a login, then opens Home.
+    /// Shown at start when the local database exists: restores the saved session as a login
+    /// ends, then opens Home.
     /// </summary>
     public class SplashViewModel : BaseViewModel, ISplashViewModel
     {
@@ -25,20 +24,7 @@ namespace WeltaVik.ViewModel
         {
             try
             {
-                var userInfo = SQLiteDatabaseHelper.GetUserInfo();
-                Constants.PassFact = Settings.Default.Fact;
-                Constants.UserToken = userInfo.Token;
-                Constants.UserEmail = userInfo.UserEmail;
-                Constants.UserPass = userInfo.MasterPass;
-                Constants.ProductName = SQLiteDatabaseHelper.GetProductInfo().productName;
-                Constants.SetUserId(userInfo.UserId.ToString());
-                Constants.SetSecretKey(Constants.PassFact);
-                Constants.SetSalt();
-                Constants.SetIVKey();
-                Constants.SetPBKDF2();
-                IoC.Get<IAccountSettingViewModel>().UserEmail = Constants.UserEmail;
-                IoC.Get<IAccountSettingViewModel>().ProductName = Constants.ProductName;
-                IoC.Get<IAccountSettingViewModel>().FirstLetter = Constants.UserEmail.Trim()[0].ToString().ToUpper();
+                StartSession();
                 ChangeMainChild<IHomeViewModel>();
             }
             catch (Exception)
